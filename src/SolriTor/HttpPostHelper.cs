@@ -127,9 +127,10 @@ namespace SolriTor
                     string formItem = string.Format("--{0}\r\nContent-Disposition:form-data;name=\"file\";filename=\"{1}\";\r\nContent-Type:application/zip\r\n\r\n", boundary, pair.Key);
                     byte[] formItemBytes = encoding.GetBytes(formItem);
                     formDataStream.Write(formItemBytes, 0, formItemBytes.Length);
-                    // No CRLF follows the file bytes. The footer starts with one, so this is only
-                    // correct if the file part comes last.
+                    // Like a text part, the file part ends with a CRLF right before the next
+                    // delimiter.
                     formDataStream.Write(data, 0, data.Length);
+                    formDataStream.Write(encoding.GetBytes("\r\n"), 0, 2);
                 }
                 else
                 {
@@ -141,7 +142,7 @@ namespace SolriTor
                 }
             }
 
-            string footer = "\r\n--" + boundary + "--\r\n";
+            string footer = "--" + boundary + "--\r\n";
             // footer.Length is a character count, which matches the byte count only because the
             // footer is plain ASCII.
             formDataStream.Write(encoding.GetBytes(footer), 0, footer.Length);

@@ -353,7 +353,7 @@ namespace SolriTor
                     }
                     if (joUser.ContainsKey("friends_count"))
                     {
-                        r.user.followers_count = JsonConVert.JValue2Int(joUser["friends_count"]);
+                        r.user.friends_count = JsonConVert.JValue2Int(joUser["friends_count"]);
                     }
                     if (joUser.ContainsKey("statuses_count"))
                     {

@@ -46,7 +46,7 @@ namespace SolriTor.Tests
         }
 
         [Fact]
-        public void PostData_SendsTheTextFieldsAndTheFile()
+        public void PostData_SendsEachTextFieldAndTheFileExactly_WhereverTheFileStands()
         {
             IFormCollection received = null;
             byte[] fileBytes = null;
@@ -66,8 +66,9 @@ namespace SolriTor.Tests
                 helper.PostData(server.BaseAddress + "upload", new Dictionary<string, object>
                 {
                     { "status", "héllo wörld" },
-                    { "count", 1 },
                     { "photo.jpg", photo },
+                    { "source", "app" },
+                    { "count", 1 },
                 });
 
                 DownloadStringCompletedEventArgs reply = Wait(done);
@@ -75,6 +76,7 @@ namespace SolriTor.Tests
                 Assert.Null(reply.Error);
                 Assert.Equal("posted", reply.Result);
                 Assert.Equal("héllo wörld", received["status"]);
+                Assert.Equal("app", received["source"]);
                 Assert.Equal("1", received["count"]);
                 Assert.Equal("photo.jpg", received.Files["file"].FileName);
                 Assert.Equal(photo, fileBytes);

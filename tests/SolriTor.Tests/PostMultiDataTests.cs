@@ -12,7 +12,7 @@ namespace SolriTor.Tests
                 ""created_at"": ""Tue May 24 18:04:53 +0800 2011"", ""id"": 3356364456396620, ""idstr"": ""3356364456396620"",
                 ""text"": ""hello"", ""favorited"": ""true"", ""truncated"": false, ""reposts_count"": ""5"",
                 ""geo"": { ""type"": ""Point"", ""coordinates"": [39.9, ""116.4""] },
-                ""user"": { ""id"": 1404376560, ""screen_name"": ""zaku"", ""followers_count"": 12, ""verified"": true,
+                ""user"": { ""id"": 1404376560, ""screen_name"": ""zaku"", ""followers_count"": 12, ""friends_count"": ""34"", ""verified"": true,
                             ""following"": false, ""verified_type"": ""x"" },
                 ""badge"": { ""uc_domain"": 1, ""kuainv"": { ""level"": 2 } },
                 ""visible"": { ""type"": 3, ""list_id"": 7 }
@@ -31,6 +31,7 @@ namespace SolriTor.Tests
             Assert.Equal("1404376560", r.user.id);
             Assert.Equal("zaku", r.user.screen_name);
             Assert.Equal(12, r.user.followers_count);
+            Assert.Equal(34, r.user.friends_count);
             Assert.True(r.user.verified);
             Assert.Equal("false", r.user.following);
             Assert.Equal(0, r.user.verified_type);
