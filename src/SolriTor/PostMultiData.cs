@@ -31,7 +31,7 @@ namespace SolriTor
                     // A new client is created for each upload and is not shared with other calls.
                     HttpClient httpClient = new HttpClient();
 
-                    httpClient.BaseAddress = new Uri("https://upload.api.weibo.com/");
+                    httpClient.BaseAddress = new Uri(SdkData.UploadUri);
 
                     // Create the HttpContent for the form to be posted.
                     MultipartFormDataContent requestContent = new MultipartFormDataContent();

@@ -380,6 +380,7 @@ namespace SolriTor
         public static EumAuth AuthOption = EumAuth.OAUTH2_0;
         //回调URL
         public static string RedirectUri = "";
+        public static string UploadUri = "https://upload.api.weibo.com/"; //the service's address for photo uploads, read by PostMultiData
     }
 
 }

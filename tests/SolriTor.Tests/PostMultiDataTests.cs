@@ -1,10 +1,48 @@
+using System.IO;
+using System.Threading.Tasks;
+using SolriTor.Stubs;
 using Windows.Data.Json;
+using Windows.Storage;
 using Xunit;
 
 namespace SolriTor.Tests
 {
     public class PostMultiDataTests
     {
+        [Fact]
+        public async Task TakePictureAndUpload_GivesTheNewPost_OrNullWithoutAToken()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0x0D, 0x0A, 0xFF, 0xD9 });
+            await using (UploadService service = await UploadService.StartAsync())
+            {
+                SdkData.UploadUri = service.BaseAddress;
+                StorageFile photo = await StorageFile.GetFileFromPathAsync(path);
+                var upload = new PostMultiData();
+
+                UploadRetinfo post = await upload.TakePictureAndUpload(
+                    new cmdUploadPic { messageText = "Grüße aus 北京 & more", acessToken = "t0k", lat = "39.9", _long = "116.4" }, photo);
+
+                Assert.Equal("Grüße aus 北京 & more", post.text);
+                Assert.Equal("Point", post.geo.type);
+                Assert.Equal(39.9f, post.geo.coordinates.x);
+                Assert.Equal(116.4f, post.geo.coordinates.y);
+                Assert.Equal(post.id, post.idstr);
+
+                Assert.Null(await upload.TakePictureAndUpload(new cmdUploadPic { messageText = "no token" }, photo));
+            }
+            File.Delete(path);
+        }
+
+        [Fact]
+        public async Task TakePictureAndUpload_GivesNullWithoutARequestForNoFile()
+        {
+            // Nothing listens at this address, so a request would throw.
+            SdkData.UploadUri = LocalServer.RefusedAddress();
+
+            Assert.Null(await new PostMultiData().TakePictureAndUpload(new cmdUploadPic { acessToken = "t0k" }, null));
+        }
+
         [Fact]
         public void ParseUserInfo_ReadsAFilledReply_ConvertingEachValueToItsField()
         {
