@@ -16,7 +16,8 @@ namespace SolriTor.Tests
     /// </summary>
     public class HttpRequestHelperTests : IDisposable
     {
-        // Answers "METHOD body" on any path but /missing, which gives 404 with a body.
+        // Answers "METHOD body" (then the Authorization header, if any) on any path but /missing,
+        // which gives 404 with a body.
         readonly LocalServer _server = new LocalServer(async context =>
         {
             string body = await new StreamReader(context.Request.Body).ReadToEndAsync();
@@ -24,7 +25,7 @@ namespace SolriTor.Tests
             {
                 context.Response.StatusCode = 404;
             }
-            await context.Response.WriteAsync(context.Request.Method + " " + body);
+            await context.Response.WriteAsync(context.Request.Method + " " + body + context.Request.Headers["Authorization"]);
         });
 
         public void Dispose()
@@ -37,6 +38,9 @@ namespace SolriTor.Tests
         {
             Assert.Equal("POST <a/>", await HttpRequestHelper.simpleHttpPost(_server.BaseAddress + "soap", "<a/>"));
             Assert.Equal(HttpStatusCode.OK, HttpRequestHelper._lastResultCode);
+
+            // The credentials go out under the Basic scheme, padding and all.
+            Assert.Equal("POST Basic YTpiYw==", await HttpRequestHelper.simpleHttpPost(_server.BaseAddress + "soap", authHeader: "a:bc"));
 
             Assert.Equal("", await HttpRequestHelper.simpleHttpPost(_server.BaseAddress + "missing", "<a/>"));
             Assert.Equal(HttpStatusCode.NotFound, HttpRequestHelper._lastResultCode);

@@ -72,10 +72,10 @@ namespace System.Net.Shared
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
                     if (!string.IsNullOrEmpty(authHeader))
                     {
-                        // Only this method Base64-encodes authHeader with UTF-8 before sending it,
-                        // for example "a:b" becomes "YTpi". The other methods send authHeader as
-                        // given, and no scheme word is added here.
-                        request.Headers.Add(HttpRequestHeader.Authorization.ToString(), Convert.ToBase64String(Encoding.UTF8.GetBytes(authHeader)));
+                        // Only this method Base64-encodes authHeader with UTF-8 and sends it under
+                        // the Basic scheme, for example "a:b" becomes "Basic YTpi". The other
+                        // methods send authHeader as given.
+                        request.Headers.Add(HttpRequestHeader.Authorization.ToString(), "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(authHeader)));
                     }
                     // An empty postData sends a POST with no body and no content type.
                     if (!string.IsNullOrEmpty(postData))
