@@ -102,8 +102,10 @@ namespace SolriTor
                                         try
                                         {
                                             HttpWebRequest request = (HttpWebRequest)requestResult.AsyncState;
-                                            Stream postStream = request.EndGetRequestStream(requestResult);
-                                            postStream.Write(webdata.buffer, webdata.offset, webdata.count);
+                                            using (Stream postStream = request.EndGetRequestStream(requestResult))
+                                            {
+                                                postStream.Write(webdata.buffer, webdata.offset, webdata.count);
+                                            }
                                         }
                                         catch (WebException ex0s)
                                         {

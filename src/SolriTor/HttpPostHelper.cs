@@ -50,8 +50,8 @@ namespace SolriTor
             HttpWebRequest request = WebRequest.Create(postUrl) as HttpWebRequest;
             request.Method = "POST";
             request.ContentType = contentType;
-            // Nothing is caught on this path. A failure before the response stage does not raise
-            // the event.
+            // An exception from BeginGetRequestStream itself reaches the caller. A failure while
+            // opening or writing the request stream raises the event with an error.
             request.BeginGetRequestStream(new AsyncCallback(RequestReady), request);
         }
 
@@ -64,9 +64,20 @@ namespace SolriTor
                 return;
             }
 
-            using (Stream stream = request.EndGetRequestStream(asyncResult))
+            try
             {
-                stream.Write(_formData, 0, _formData.Length);
+                using (Stream stream = request.EndGetRequestStream(asyncResult))
+                {
+                    stream.Write(_formData, 0, _formData.Length);
+                }
+            }
+            catch (Exception)
+            {
+                if (_downloadStringCompleted != null)
+                {
+                    _downloadStringCompleted(this, new DownloadStringCompletedEventArgs(new Exception("Error getting HTTP request stream.")));
+                }
+                return;
             }
 
             request.BeginGetResponse(new AsyncCallback(ResponseReady), request);
