@@ -33,6 +33,7 @@ namespace SolriTor
         }
         void ResponseReady(IAsyncResult asyncResult)
         {
+            bool raised = false;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
@@ -48,12 +49,14 @@ namespace SolriTor
 
                 if (_downloadStringCompleted != null)
                 {
+                    raised = true;
                     _downloadStringCompleted(this, new DownloadStringCompletedEventArgs(result));
                 }
             }
             catch (Exception)
             {
-                if (_downloadStringCompleted != null)
+                // A handler that throws on the result is not raised a second time with an error.
+                if (_downloadStringCompleted != null && !raised)
                 {
                     _downloadStringCompleted(this, new DownloadStringCompletedEventArgs(new Exception("Error getting HTTP web response.")));
                 }

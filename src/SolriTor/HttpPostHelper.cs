@@ -86,6 +86,7 @@ namespace SolriTor
         void ResponseReady(IAsyncResult asyncResult)
         {
             HttpWebRequest request = asyncResult.AsyncState as HttpWebRequest;
+            bool raised = false;
 
             try
             {
@@ -103,12 +104,14 @@ namespace SolriTor
 
                 if (_downloadStringCompleted != null)
                 {
+                    raised = true;
                     _downloadStringCompleted(this, new DownloadStringCompletedEventArgs(result));
                 }
             }
             catch (Exception)
             {
-                if (_downloadStringCompleted != null)
+                // A handler that throws on the result is not raised a second time with an error.
+                if (_downloadStringCompleted != null && !raised)
                 {
                     // The original exception is dropped. Handlers only get this generic message.
                     _downloadStringCompleted(this, new DownloadStringCompletedEventArgs(new Exception("Error getting HTTP web response.")));
