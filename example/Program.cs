@@ -27,9 +27,9 @@ namespace SolriTor.Example
 
                 UploadRetinfo post = await new PostMultiData().TakePictureAndUpload(message, photo);
 
-                if (post == null)
+                if (post.errorId != 0)
                 {
-                    Console.WriteLine("The upload failed.");
+                    Console.WriteLine("The upload failed: " + post.error);
                     return 1;
                 }
                 Console.WriteLine("idstr: " + post.idstr);

@@ -13,7 +13,8 @@ namespace SolriTor
     {
         /// <summary>
         /// Builds a multipart form with the photo under "pic" plus optional status, access_token,
-        /// lat and long parts, and posts it. Returns the parsed post on success and null otherwise.
+        /// lat and long parts, and posts it. Returns the parsed post on success, the parsed error
+        /// (error, errorId, request) on an error status, and null when no photo bytes were read.
         /// </summary>
         public async Task<UploadRetinfo> TakePictureAndUpload( cmdUploadPic messaage, StorageFile file)
         {
@@ -27,9 +28,9 @@ namespace SolriTor
 
             if (photoBytes != null)
             {
+                // A new client is created for each upload and is not shared with other calls.
+                using (HttpClient httpClient = new HttpClient())
                 {
-                    // A new client is created for each upload and is not shared with other calls.
-                    HttpClient httpClient = new HttpClient();
 
                     httpClient.BaseAddress = new Uri(SdkData.UploadUri);
 
@@ -80,7 +81,7 @@ namespace SolriTor
                     try
                     {
                         // Network and timeout failures are rethrown unchanged, so the caller must
-                        // handle them. Only HTTP-level failures end in a null return.
+                        // handle them. HTTP-level failures end in the parsed error.
                         respones = await httpClient.PostAsync("2/statuses/upload.json", requestContent);
                     }
                     catch(Exception)
@@ -90,8 +91,7 @@ namespace SolriTor
                     }
 
                     // Only a 2xx status is parsed into a post record. Any other status goes
-                    // through the error parser and the method then falls through to return null,
-                    // so callers see failure only as a null result.
+                    // through the error parser, and callers tell a failure by its errorId and error.
                     if (respones.IsSuccessStatusCode)
                     {
                         var responseString = await respones.Content.ReadAsStringAsync();
@@ -107,6 +107,7 @@ namespace SolriTor
                         var responseString = await respones.Content.ReadAsStringAsync();
                         JsonObject jr = JsonObject.Parse(responseString);
                         UploadRetinfo list = PostMultiData.ParseErrorInfo(jr);
+                        return list;
                      }
                 }
             }
@@ -130,6 +131,8 @@ namespace SolriTor
 
             byte[] bytes = new byte[stream.Size];
             reader.ReadBytes(bytes);
+            reader.Dispose();
+            stream.Dispose();
 
             return bytes;
         }

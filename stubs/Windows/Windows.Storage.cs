@@ -41,7 +41,7 @@ namespace Windows.Storage.Streams
         Stream AsStreamForRead();
     }
 
-    public interface IRandomAccessStream
+    public interface IRandomAccessStream : IDisposable
     {
         ulong Size { get; }
         IInputStream GetInputStreamAt(ulong position);
@@ -71,13 +71,18 @@ namespace Windows.Storage.Streams
         {
             return _stream;
         }
+
+        public void Dispose()
+        {
+            _stream.Dispose();
+        }
     }
 
     /// <summary>
     /// LoadAsync reads bytes from the stream into the reader's buffer; ReadBytes then takes them
     /// out in order.
     /// </summary>
-    public sealed class DataReader
+    public sealed class DataReader : IDisposable
     {
         private readonly Stream _stream;
         private readonly MemoryStream _loaded = new MemoryStream();
@@ -116,6 +121,14 @@ namespace Windows.Storage.Streams
                 throw new InvalidOperationException("Not enough bytes are loaded.");
             }
             _loaded.Read(value, 0, value.Length);
+        }
+
+        /// <summary>
+        /// Closes the stream that the reader reads from.
+        /// </summary>
+        public void Dispose()
+        {
+            _stream.Dispose();
         }
     }
 }

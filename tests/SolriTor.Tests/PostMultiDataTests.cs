@@ -10,7 +10,7 @@ namespace SolriTor.Tests
     public class PostMultiDataTests
     {
         [Fact]
-        public async Task TakePictureAndUpload_GivesTheNewPost_OrNullWithoutAToken()
+        public async Task TakePictureAndUpload_GivesTheNewPost_OrTheErrorWithoutAToken()
         {
             string path = Path.GetTempFileName();
             File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0x0D, 0x0A, 0xFF, 0xD9 });
@@ -29,7 +29,9 @@ namespace SolriTor.Tests
                 Assert.Equal(116.4f, post.geo.coordinates.y);
                 Assert.Equal(post.id, post.idstr);
 
-                Assert.Null(await upload.TakePictureAndUpload(new cmdUploadPic { messageText = "no token" }, photo));
+                UploadRetinfo refused = await upload.TakePictureAndUpload(new cmdUploadPic { messageText = "no token" }, photo);
+                Assert.Equal(401, refused.errorId);
+                Assert.Equal("access_token is missing", refused.error);
             }
             File.Delete(path);
         }
