@@ -14,7 +14,7 @@ namespace SolriTor
         /// <summary>
         /// Builds a multipart form with the photo under "pic" plus optional status, access_token,
         /// lat and long parts, and posts it. Returns the parsed post on success, the parsed error
-        /// (error, errorId, request) on an error status, and null when no photo bytes were read.
+        /// (error, errorId, request) on an error status, and null when no file is given.
         /// </summary>
         public async Task<UploadRetinfo> TakePictureAndUpload( cmdUploadPic messaage, StorageFile file)
         {
