@@ -57,10 +57,9 @@ namespace SolriTor
         public const string OAuthExpiresInKey = "expires_in"; //access_token的生命周期，单位是秒数
 
         /// <summary>
-        /// Name of the field that gives the reminder period in the token reply. Keep the string
-        /// exactly as the service spells it, whatever the constant is called.
+        /// Name of the field that gives the reminder period in the token reply.
         /// </summary>
-        public const string OAutRwmindKey = "remind_in";
+        public const string OAuthRemindInKey = "remind_in";
 
         public const string OAuthRefreshTokenKey = "refresh_token";
 
@@ -144,7 +143,7 @@ namespace SolriTor
 
         public const string Uploadprofile_image_urlKey = "profile_image_url"; //用户头像地址（中图），50×50像素
 
-        public const string Uploadproprofile_urlKey = "profile_url"; //用户的微博统一URL地址
+        public const string Uploadprofile_urlKey = "profile_url"; //用户的微博统一URL地址
 
         public const string UploaddomainKey = "domain"; //用户的个性化域名
 
@@ -214,13 +213,9 @@ namespace SolriTor
 
         public const string Uploadcomments_countKey = "comments_count";     //评论数
 
-        /// <summary>
-        /// The constant name and the string value here are the reverse of the ones for
-        /// UploadmlevelKey. Choose by the string value, not by the name.
-        /// </summary>
-        public const string Uploadattitudes_countKey = "mlevel";  
+        public const string UploadmlevelKey = "mlevel";
 
-        public const string UploadmlevelKey = "attitudes_count";     //表态数
+        public const string Uploadattitudes_countKey = "attitudes_count";     //表态数
 
         /// <summary>
         /// type values: 0 normal, 1 private, 3 chosen group, 4 close friends. When type is 3,
