@@ -42,8 +42,7 @@ namespace System.Net.Shared
         /// </summary>
         public static async Task<string> simpleHttpPost(string url, string postData = "", int TimeOut = 100000, string authHeader = "")
         {
-            HttpStatusCode httpStatusCode = HttpStatusCode.Unused;
-            _lastResultCode = httpStatusCode;
+            _lastResultCode = HttpStatusCode.Unused;
             _lastErrorReason = "";
             // Builds a Uri only to throw on a malformed url before any request is made; the result
             // is discarded.
@@ -55,7 +54,7 @@ namespace System.Net.Shared
                 {
                     // Checked before the flag is cleared below, so the raised limit applies to
                     // this call and the flag never carries over to the next one.
-                    handler.MaxRequestContentBufferSize = 2147483647L;
+                    handler.MaxRequestContentBufferSize = int.MaxValue;
                 }
                 SendingLargeRequest = false;
                 using (HttpClient httpClient = new HttpClient(handler))
@@ -63,10 +62,10 @@ namespace System.Net.Shared
                     // TimeOut milliseconds become the client timeout, for example 30000 gives 30
                     // seconds. When it runs out, a TaskCanceledException is thrown and caught
                     // below.
-                    TimeSpan timeSpan = httpClient.Timeout = new TimeSpan(0, 0, 0, 0, TimeOut);
+                    httpClient.Timeout = new TimeSpan(0, 0, 0, 0, TimeOut);
                     if (LargeResultReturning)
                     {
-                        httpClient.MaxResponseContentBufferSize = 2147483647L;
+                        httpClient.MaxResponseContentBufferSize = int.MaxValue;
                     }
                     LargeResultReturning = false;
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url);
@@ -90,7 +89,7 @@ namespace System.Net.Shared
                     {
                         HttpResponseMessage msg = await httpClient.SendAsync(request);
                         // Set before the success check, so a non-success status is recorded too.
-                        httpStatusCode = (_lastResultCode = msg.StatusCode);
+                        _lastResultCode = msg.StatusCode;
                         if (msg.IsSuccessStatusCode)
                         {
                             return await msg.Content.ReadAsStringAsync();
@@ -116,22 +115,21 @@ namespace System.Net.Shared
         /// </summary>
         public static async Task<HttpResponseMessage> simpleHttpGet(string url, string authHeader = "")
         {
-            HttpStatusCode httpStatusCode = HttpStatusCode.Unused;
-            _lastResultCode = httpStatusCode;
+            _lastResultCode = HttpStatusCode.Unused;
             _lastErrorReason = "";
             new Uri(url);
             using (HttpClientHandler handler = new HttpClientHandler())
             {
                 if (SendingLargeRequest)
                 {
-                    handler.MaxRequestContentBufferSize = 2147483647L;
+                    handler.MaxRequestContentBufferSize = int.MaxValue;
                 }
                 SendingLargeRequest = false;
                 using (HttpClient httpClient = new HttpClient(handler))
                 {
                     if (LargeResultReturning)
                     {
-                        httpClient.MaxResponseContentBufferSize = 2147483647L;
+                        httpClient.MaxResponseContentBufferSize = int.MaxValue;
                     }
                     LargeResultReturning = false;
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
@@ -140,7 +138,7 @@ namespace System.Net.Shared
                         request.Headers.Add(HttpRequestHeader.Authorization.ToString(), authHeader);
                     }
                     HttpResponseMessage msg = await httpClient.SendAsync(request);
-                    httpStatusCode = (_lastResultCode = msg.StatusCode);
+                    _lastResultCode = msg.StatusCode;
                     // Set whether or not the call succeeded, so here _lastErrorReason is not empty
                     // on success.
                     _lastErrorReason = msg.ReasonPhrase;
@@ -151,22 +149,21 @@ namespace System.Net.Shared
 
         public static async Task<string> simpleHttpPut(string url, byte[] fileContents, string authHeader = "")
         {
-            HttpStatusCode httpStatusCode = HttpStatusCode.Unused;
-            _lastResultCode = httpStatusCode;
+            _lastResultCode = HttpStatusCode.Unused;
             _lastErrorReason = "";
             new Uri(url);
             using (HttpClientHandler handler = new HttpClientHandler())
             {
                 if (SendingLargeRequest)
                 {
-                    handler.MaxRequestContentBufferSize = 2147483647L;
+                    handler.MaxRequestContentBufferSize = int.MaxValue;
                 }
                 SendingLargeRequest = false;
                 using (HttpClient httpClient = new HttpClient(handler))
                 {
                     if (LargeResultReturning)
                     {
-                        httpClient.MaxResponseContentBufferSize = 2147483647L;
+                        httpClient.MaxResponseContentBufferSize = int.MaxValue;
                     }
                     LargeResultReturning = false;
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Put, url);
@@ -177,7 +174,7 @@ namespace System.Net.Shared
                     // A null fileContents throws here, before anything is sent.
                     request.Content = new ByteArrayContent(fileContents);
                     HttpResponseMessage msg = await httpClient.SendAsync(request);
-                    httpStatusCode = (_lastResultCode = msg.StatusCode);
+                    _lastResultCode = msg.StatusCode;
                     if (msg.IsSuccessStatusCode)
                     {
                         return await msg.Content.ReadAsStringAsync();
@@ -193,22 +190,21 @@ namespace System.Net.Shared
         /// </summary>
         public static async Task<string> simpleHttpPut(string url, Stream fileStream, string authHeader = "")
         {
-            HttpStatusCode httpStatusCode = HttpStatusCode.Unused;
-            _lastResultCode = httpStatusCode;
+            _lastResultCode = HttpStatusCode.Unused;
             _lastErrorReason = "";
             new Uri(url);
             using (HttpClientHandler handler = new HttpClientHandler())
             {
                 if (SendingLargeRequest)
                 {
-                    handler.MaxRequestContentBufferSize = 2147483647L;
+                    handler.MaxRequestContentBufferSize = int.MaxValue;
                 }
                 SendingLargeRequest = false;
                 using (HttpClient httpClient = new HttpClient(handler))
                 {
                     if (LargeResultReturning)
                     {
-                        httpClient.MaxResponseContentBufferSize = 2147483647L;
+                        httpClient.MaxResponseContentBufferSize = int.MaxValue;
                     }
                     LargeResultReturning = false;
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Put, url);
@@ -218,7 +214,7 @@ namespace System.Net.Shared
                     }
                     request.Content = new StreamContent(fileStream);
                     HttpResponseMessage msg = await httpClient.SendAsync(request);
-                    httpStatusCode = (_lastResultCode = msg.StatusCode);
+                    _lastResultCode = msg.StatusCode;
                     if (msg.IsSuccessStatusCode)
                     {
                         return await msg.Content.ReadAsStringAsync();
@@ -235,33 +231,31 @@ namespace System.Net.Shared
         /// </summary>
         public static async Task<byte[]> simpleHttpGetBuffer(string url, string authHeader = "")
         {
-            HttpStatusCode httpStatusCode = HttpStatusCode.Unused;
-            _lastResultCode = httpStatusCode;
+            _lastResultCode = HttpStatusCode.Unused;
             _lastErrorReason = "";
             new Uri(url);
             using (HttpClientHandler handler = new HttpClientHandler())
             {
                 if (SendingLargeRequest)
                 {
-                    handler.MaxRequestContentBufferSize = 2147483647L;
+                    handler.MaxRequestContentBufferSize = int.MaxValue;
                 }
                 SendingLargeRequest = false;
                 using (HttpClient httpClient = new HttpClient(handler))
                 {
                     // Set on every call instead of from the flag, so LargeResultReturning is not
                     // cleared by this method.
-                    httpClient.MaxResponseContentBufferSize = 2147483647L;
+                    httpClient.MaxResponseContentBufferSize = int.MaxValue;
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
                     if (!string.IsNullOrEmpty(authHeader))
                     {
                         request.Headers.Add(HttpRequestHeader.Authorization.ToString(), authHeader);
                     }
                     HttpResponseMessage msg = await httpClient.SendAsync(request);
-                    httpStatusCode = (_lastResultCode = msg.StatusCode);
+                    _lastResultCode = msg.StatusCode;
                     if (msg.IsSuccessStatusCode)
                     {
-                        byte[] bt = await msg.Content.ReadAsByteArrayAsync();
-                        return bt;
+                        return await msg.Content.ReadAsByteArrayAsync();
                     }
                     _lastErrorReason = msg.ReasonPhrase;
                     return null;
@@ -275,27 +269,26 @@ namespace System.Net.Shared
         /// </summary>
         internal static async Task<bool> simpleHttpGetSavedToStream(string url, Func<Stream> getStreamFunc, string authHeader = "")
         {
-            HttpStatusCode httpStatusCode = HttpStatusCode.Unused;
-            _lastResultCode = httpStatusCode;
+            _lastResultCode = HttpStatusCode.Unused;
             _lastErrorReason = "";
             new Uri(url);
             using (HttpClientHandler handler = new HttpClientHandler())
             {
                 if (SendingLargeRequest)
                 {
-                    handler.MaxRequestContentBufferSize = 2147483647L;
+                    handler.MaxRequestContentBufferSize = int.MaxValue;
                 }
                 SendingLargeRequest = false;
                 using (HttpClient httpClient = new HttpClient(handler))
                 {
-                    httpClient.MaxResponseContentBufferSize = 2147483647L;
+                    httpClient.MaxResponseContentBufferSize = int.MaxValue;
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
                     if (!string.IsNullOrEmpty(authHeader))
                     {
                         request.Headers.Add(HttpRequestHeader.Authorization.ToString(), authHeader);
                     }
                     HttpResponseMessage msg = await httpClient.SendAsync(request);
-                    httpStatusCode = (_lastResultCode = msg.StatusCode);
+                    _lastResultCode = msg.StatusCode;
                     if (msg.IsSuccessStatusCode)
                     {
                         try
@@ -316,8 +309,7 @@ namespace System.Net.Shared
                             // the HTTP call itself succeeded.
                             _lastResultCode = HttpStatusCode.NotAcceptable;
                             _lastErrorReason = exception.Message;
-                            bool bt = false;
-                            return bt;
+                            return false;
                         }
                         return true;
                     }
