@@ -79,63 +79,60 @@ namespace SolriTor
                 //需要向服务器发出数据的
                 if (methodType == "POST" || methodType == "PUT" || methodType == "PATCH")
                 {
-                    AsyncCallback wd_asyncback = null;
+                    requestWork.ContentType = type;
+                    StreamData webdata = wd;
+                    if (wd == null)
                     {
-                        requestWork.ContentType = type;
-                        StreamData webdata = wd;
-                        if (wd == null)
+                        // A body-carrying method with no data still sends one space, so the
+                        // request stream is always opened and written before the response is
+                        // requested.
+                        webdata = new StreamData(" ");
+                    }
+                    if (webdata != null)
+                    {
+                        allDone0.Reset();
+                        try
                         {
-                            // A body-carrying method with no data still sends one space, so the
-                            // request stream is always opened and written before the response is
-                            // requested.
-                            webdata = new StreamData(" ");
-                        }
-                        if (webdata != null)
-                        {
-                            allDone0.Reset();
-                            try
+                            requestWork.BeginGetRequestStream((requestResult) =>
                             {
-                                requestWork.BeginGetRequestStream(wd_asyncback = (requestResult) =>
+                                try
                                 {
                                     try
                                     {
-                                        try
+                                        HttpWebRequest request = (HttpWebRequest)requestResult.AsyncState;
+                                        using (Stream postStream = request.EndGetRequestStream(requestResult))
                                         {
-                                            HttpWebRequest request = (HttpWebRequest)requestResult.AsyncState;
-                                            using (Stream postStream = request.EndGetRequestStream(requestResult))
-                                            {
-                                                postStream.Write(webdata.buffer, webdata.offset, webdata.count);
-                                            }
-                                        }
-                                        catch (WebException ex0s)
-                                        {
-                                            // Setting this flag skips the response step, so a
-                                            // failed body write returns only the network error.
-                                            bErr = true;
-                                            result.error.Source = ErrorSource.Internet;
-                                            result.error.Id = ex0s.HResult;
-                                            result.error.Description = ex0s.Message;
-                                            if (ex0s.InnerException != null)
-                                            {
-                                                result.error.Id = ex0s.InnerException.HResult;
-                                                result.error.Description = ex0s.InnerException.Message;
-                                            }
+                                            postStream.Write(webdata.buffer, webdata.offset, webdata.count);
                                         }
                                     }
-                                    finally
+                                    catch (WebException ex0s)
                                     {
-                                        allDone0.Set();
+                                        // Setting this flag skips the response step, so a
+                                        // failed body write returns only the network error.
+                                        bErr = true;
+                                        result.error.Source = ErrorSource.Internet;
+                                        result.error.Id = ex0s.HResult;
+                                        result.error.Description = ex0s.Message;
+                                        if (ex0s.InnerException != null)
+                                        {
+                                            result.error.Id = ex0s.InnerException.HResult;
+                                            result.error.Description = ex0s.InnerException.Message;
+                                        }
                                     }
-                                }, requestWork);
-                            }
-                            catch (Exception)
-                            {
-                            }
-                            // Blocks until the write callback has run; the callback's finally
-                            // block always signals, so this does not wait forever once the
-                            // callback starts.
-                            allDone0.WaitOne();
+                                }
+                                finally
+                                {
+                                    allDone0.Set();
+                                }
+                            }, requestWork);
                         }
+                        catch (Exception)
+                        {
+                        }
+                        // Blocks until the write callback has run; the callback's finally
+                        // block always signals, so this does not wait forever once the
+                        // callback starts.
+                        allDone0.WaitOne();
                     }
                 }
 
@@ -146,8 +143,7 @@ namespace SolriTor
                 HttpStatusCode hsc = HttpStatusCode.OK;
                 if( !bErr )
                 {
-                    AsyncCallback dowork = null;
-                    IAsyncResult asyncResult = requestWork.BeginGetResponse(dowork = new AsyncCallback(
+                    IAsyncResult asyncResult = requestWork.BeginGetResponse(new AsyncCallback(
                     (responseResult) =>
                     {
                         try
