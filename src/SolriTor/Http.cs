@@ -190,11 +190,10 @@ namespace SolriTor
                     }), requestWork);
 
                     //http://stackoverflow.com/questions/4675576/httpwebrequest-with-timeout-on-bb-os-4-6
-                    bool timedOut = asyncResult.AsyncWaitHandle.WaitOne(_netTimeOut);
-                    // WaitOne returns true when the response arrived within the one-minute limit;
-                    // false means the limit passed, and aborting the request makes the pending
-                    // callback finish with an error so the wait below can end.
-                    if (!timedOut)
+                    bool responded = asyncResult.AsyncWaitHandle.WaitOne(_netTimeOut);
+                    // When the one-minute limit passes first, aborting the request makes the
+                    // pending callback finish with an error so the wait below can end.
+                    if (!responded)
                     {
                         requestWork.Abort();
                     }
