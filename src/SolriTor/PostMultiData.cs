@@ -49,28 +49,28 @@ namespace SolriTor
                         // Only the status text is URL-encoded before it goes into its multipart
                         // part. The token and coordinates are sent exactly as given, so any
                         // encoding they need must already be done by the caller.
-                        var content = new System.Net.Http.StringContent( System.Net.WebUtility.UrlEncode( messaage.messageText.ToString()));
+                        var content = new System.Net.Http.StringContent( System.Net.WebUtility.UrlEncode( messaage.messageText));
                         content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/x-www-form-urlencoded");
                         requestContent.Add(content, "status");
                     }
 
                     if (messaage.acessToken.Length > 0)
                     {
-                        var content = new System.Net.Http.StringContent(messaage.acessToken.ToString());
+                        var content = new System.Net.Http.StringContent(messaage.acessToken);
                         content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/x-www-form-urlencoded");
                         requestContent.Add(content, "access_token");
                     }
 
                     if (messaage.lat.Length > 0)
                     {
-                        var content = new System.Net.Http.StringContent(messaage.lat.ToString());
+                        var content = new System.Net.Http.StringContent(messaage.lat);
                         content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/x-www-form-urlencoded");
                         requestContent.Add(content, "lat");
                     }
 
                     if ( messaage._long.Length > 0)
                     {
-                        var content = new System.Net.Http.StringContent(messaage._long.ToString());
+                        var content = new System.Net.Http.StringContent(messaage._long);
                         content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/x-www-form-urlencoded");
                         requestContent.Add(content, "long");
                     }
@@ -99,15 +99,13 @@ namespace SolriTor
                         // HTML error page. That exception reaches the caller instead of becoming a
                         // null result.
                         JsonObject jr = JsonObject.Parse(responseString);
-                        UploadRetinfo list = ParseUserInfo(jr);
-                        return list;
+                        return ParseUserInfo(jr);
                     }
                     else
                     {
                         var responseString = await respones.Content.ReadAsStringAsync();
                         JsonObject jr = JsonObject.Parse(responseString);
-                        UploadRetinfo list = PostMultiData.ParseErrorInfo(jr);
-                        return list;
+                        return ParseErrorInfo(jr);
                      }
                 }
             }
