@@ -227,11 +227,6 @@ namespace SolriTor
                 r.bmiddle_pic = JsonConVert.JValue2String(jr["bmiddle_pic"]);
             }
 
-            if (jr.ContainsKey("bmiddle_pic"))
-            {
-                r.bmiddle_pic = JsonConVert.JValue2String(jr["bmiddle_pic"]);
-            }
-
             if (jr.ContainsKey("original_pic"))
             {
                 r.original_pic = JsonConVert.JValue2String(jr["original_pic"]);
@@ -318,10 +313,6 @@ namespace SolriTor
                     if (joUser.ContainsKey("description"))
                     {
                         r.user.description = JsonConVert.JValue2String(joUser["description"]);
-                    }
-                    if (joUser.ContainsKey("url"))
-                    {
-                        r.user.url = JsonConVert.JValue2String(joUser["url"]);
                     }
                     if (joUser.ContainsKey("url"))
                     {
