@@ -140,7 +140,6 @@ namespace SolriTor
                 // the body write has signalled it.
                 allDone0.Reset();
                 HttpWebResponse response = null;
-                HttpStatusCode hsc = HttpStatusCode.OK;
                 if( !bErr )
                 {
                     IAsyncResult asyncResult = requestWork.BeginGetResponse(new AsyncCallback(
@@ -171,8 +170,6 @@ namespace SolriTor
                                 {
                                     using (WebResponse resError = ex0.Response)
                                     {
-                                        HttpWebResponse httpRes = (HttpWebResponse)resError;
-                                        hsc = httpRes.StatusCode;
                                         using (Stream dataError = resError.GetResponseStream())
                                         {
                                             result.error.Source = ErrorSource.Server;
